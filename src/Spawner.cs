@@ -83,10 +83,15 @@ public class Spawner : MonoBehaviour
 
     public void KillAll()
     {
-        // Counts down because destroyed children may leave the list; every child needs a MoveDUck.
+        // Counts down because destroyed children may leave the list; children without a MoveDUck, such
+        // as a clicked duck's quack, are left alone.
         for (var i = transform.childCount - 1; i >= 0; i--)
         {
-            transform.GetChild(i).GetComponent<MoveDUck>().Destroyed();
+            var duck = transform.GetChild(i).GetComponent<MoveDUck>();
+            if (duck != null)
+            {
+                duck.Destroyed();
+            }
         }
     }
 }
