@@ -52,8 +52,8 @@ public class Spawner : MonoBehaviour
             }
 
             // DUCKS and DUCKS2 need four entries each, indexed by type 0 to 3.
-            GameObject gameObject = Instantiate(DUCKS[howmuch], pos, Quaternion.identity, transform);
-            gameObject.SetActive(true);
+            var duck = Instantiate(DUCKS[howmuch], pos, Quaternion.identity, transform);
+            duck.SetActive(true);
             i = Random.Range(0, spawnPoints2.Length);
             pos = spawnPoints2[i].position;
             // Mirror spawn 25 pixels past the right edge.
@@ -76,8 +76,8 @@ public class Spawner : MonoBehaviour
                 howmuch = 3;
             }
 
-            gameObject = Instantiate(DUCKS2[howmuch], pos, Quaternion.identity, transform);
-            gameObject.SetActive(true);
+            duck = Instantiate(DUCKS2[howmuch], pos, Quaternion.identity, transform);
+            duck.SetActive(true);
         }
     }
 
